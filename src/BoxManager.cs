@@ -350,11 +350,11 @@ public class BoxManager : MonoBehaviour
 		{
 			boxDownSpeed = 1.5f;
 		}
-		else if (SoundManager.instance.bgm.time >= 142f)
+		else if (SoundManager.instance.bgm.time >= 142.5f)
 		{
 			boxDownSpeed += Time.smoothDeltaTime * boxAccelSpeed * (1 + playCount * playDifficult);
 		}
-		else if (SoundManager.instance.bgm.time >= 142.5f)
+		else if (SoundManager.instance.bgm.time >= 142f)
 		{
 			boxDownSpeed = 1.7f;
 			boxAccelSpeed = 0.17f;
@@ -1019,8 +1019,8 @@ public class BoxManager : MonoBehaviour
 	// 상자 발사 큐브 소환
 	public void activateFireBox(int _secNum)
 	{
-		// _secNum is 1-based, so 1 maps to boxSector[0]. A value of 0 is ignored.
-		if ((_secNum == 0) || (_secNum > 5))
+		// _secNum is 1-based, so 1 maps to boxSector[0]. Values outside 1 to 4 are ignored.
+		if ((_secNum == 0) || (_secNum > 4))
 		{
 			return;
 		}

@@ -66,12 +66,11 @@ public class UIManager : MonoBehaviour
         comboGaugex4.gameObject.SetActive(false);
 
         // Child order under setting matters: child 2 is the bgm toggle and child 3 the sound
-        // toggle. Here the bgm button's alpha follows isSoundOn and the sound button's alpha
-        // follows isBGMOn.
+        // toggle. Each button's alpha follows its own setting.
         TweenAlpha bgmTA = setting.transform.GetChild(2).GetComponent<TweenAlpha>();
         TweenAlpha soundTA = setting.transform.GetChild(3).GetComponent<TweenAlpha>();
 
-        if (SoundManager.instance.isSoundOn())
+        if (SoundManager.instance.isBGMOn())
         {
             bgmTA.from = bgmTA.to = 1.0f;
         }
@@ -79,7 +78,7 @@ public class UIManager : MonoBehaviour
         {
             bgmTA.from = bgmTA.to = 0.5f;
         }
-        if (SoundManager.instance.isBGMOn()) {
+        if (SoundManager.instance.isSoundOn()) {
             soundTA.from = soundTA.to = 1.0f;
         }
         else
@@ -319,9 +318,9 @@ public class UIManager : MonoBehaviour
         
         while (fTime <= mixTime)
         {
-            // Colour channels range from 0 to 1, so after 5 steps of 0.2 the colour is already
+            // Colour channels range from 0 to 1, so after 5 steps of 0.2 the colour stays
             // opaque white.
-            if (mixColor.r <= 255)
+            if (mixColor.r < 1)
             {
                 mixColor.r += 0.2f;
                 mixColor.g += 0.2f;
