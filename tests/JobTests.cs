@@ -7,11 +7,6 @@ using static TestScene;
 // One test a job of the game, driven through the scene as a player would.
 public class JobTests
 {
-	static GameManager Game { get { return GameManager.instance; } }
-	static BoxManager Boxes { get { return BoxManager.instance; } }
-	static UIManager UI { get { return UIManager.instance; } }
-	static SoundManager Sound { get { return SoundManager.instance; } }
-
 	[Fact]
 	public void TrackSelectWrapsBothWays()
 	{

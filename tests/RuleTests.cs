@@ -7,10 +7,6 @@ using static TestScene;
 // The rules the jobs rest on, and the faults of the first commit that were mended.
 public class RuleTests
 {
-	static GameManager Game { get { return GameManager.instance; } }
-	static BoxManager Boxes { get { return BoxManager.instance; } }
-	static UIManager UI { get { return UIManager.instance; } }
-
 	[Fact]
 	public void DropBoxLeavesGapOrIceByModeAndResetForgetsRows()
 	{
@@ -80,7 +76,7 @@ public class RuleTests
 		}
 
 		scene.Tap(1);
-		Assert.Empty(SoundManager.instance.GetComponent<AudioSource>().oneShots);
+		Assert.Empty(Sound.GetComponent<AudioSource>().oneShots);
 	}
 
 	[Fact]
@@ -138,7 +134,7 @@ public class RuleTests
 	public void TogglesFollowTheirOwnSettingAtStart()
 	{
 		Scene.Load(NewPrefs());
-		SoundManager.instance.SOUNDONOFF = 1;
+		Sound.SOUNDONOFF = 1;
 		typeof(UIManager).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(UI, null);
 
 		Assert.Equal(1f, UI.setting.transform.GetChild(2).GetComponent<TweenAlpha>().to);
@@ -162,7 +158,7 @@ public class RuleTests
 		scene.Wait(0.5f);
 
 		Boxes.activateFireBox(5);
-		Assert.Empty(SoundManager.instance.GetComponent<AudioSource>().oneShots);
+		Assert.Empty(Sound.GetComponent<AudioSource>().oneShots);
 	}
 
 	[Fact]

@@ -7,6 +7,11 @@ using Xunit;
 
 static class TestScene
 {
+	public static GameManager Game { get { return GameManager.instance; } }
+	public static BoxManager Boxes { get { return BoxManager.instance; } }
+	public static UIManager UI { get { return UIManager.instance; } }
+	public static SoundManager Sound { get { return SoundManager.instance; } }
+
 	public static string NewPrefs()
 	{
 		return Path.Combine(Path.GetTempPath(), System.Guid.NewGuid() + ".txt");
@@ -22,11 +27,11 @@ static class TestScene
 	// First lane (1 to 4) of the lowest row that is open (empty or ice), or that holds a box.
 	public static int Lane(bool open)
 	{
-		BoxLine line = BoxManager.GetBoxLineInKey(BoxManager.instance.currentTopRow);
+		BoxLine line = BoxManager.GetBoxLineInKey(Boxes.currentTopRow);
 		for (int i = 0; i < 4; i++)
 		{
 			Box box = line.secBoxes[i];
-			if ((box == null || BoxManager.instance.iceList.Contains(box.gameObject)) == open)
+			if ((box == null || Boxes.iceList.Contains(box.gameObject)) == open)
 			{
 				return i + 1;
 			}
@@ -36,7 +41,7 @@ static class TestScene
 
 	public static void SetSongTime(Scene scene, float seconds)
 	{
-		SoundManager.instance.bgm.time = seconds;
+		Sound.bgm.time = seconds;
 		scene.Wait(0.1f);
 	}
 }
