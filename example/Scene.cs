@@ -20,6 +20,7 @@ public class Scene
 	{
 		// 씬을 다시 불러올 때처럼 정적 인스턴스를 비운다
 		PlayerLoop.Clear();
+		Time.timeScale = 1;
 		GameManager.instance = null;
 		BoxManager.instance = null;
 		UIManager.instance = null;
@@ -96,7 +97,7 @@ public class Scene
 		ui.comboLight.SetActive(false);
 		ui.comboNoti = Make("ComboNoti", root, 0, 2);
 		ui.comboNoti.AddComponent<TweenAlpha>();
-		ui.comboNoti.AddComponent<TweenPosition>();
+		ui.comboNoti.AddComponent<TweenPosition>().onFinished = ui.OnTweenPositionEnd;
 		ui.comboNoti.SetActive(false);
 		ui.comboLabel = Make("ComboLabel", root, 0, 0).AddComponent<UILabel>();
 		ui.comboLabel.gameObject.AddComponent<TweenPosition>();
@@ -234,13 +235,28 @@ public class Scene
 		PlayerLoop.RunFrame(FrameTime);
 	}
 
+	// The screen: the lowest row's lanes ('#' box, '_' empty, 'I' ice, '-' not dropped yet), the
+	// current combo gauge, the combo notice, the invert curtain and the sound settings.
 	public string Status()
 	{
 		GameManager game = GameManager.instance;
 		BoxManager boxes = BoxManager.instance;
+		UIManager ui = UIManager.instance;
+		SoundManager sound = SoundManager.instance;
+		BoxLine line = BoxManager.GetBoxLineInKey(boxes.currentTopRow);
+		string lanes = "";
+		for (int i = 0; i < 4; i++)
+		{
+			Box box = line == null ? null : line.secBoxes[i];
+			lanes += line == null ? "-" : box == null ? "_" : boxes.iceList.Contains(box.gameObject) ? "I" : "#";
+		}
+		string gauge = ui.currentComboGauge == ui.comboGaugex2 ? "x2" : ui.currentComboGauge == ui.comboGaugex3 ? "x3" : "x4";
 		return string.Format(System.Globalization.CultureInfo.InvariantCulture,
-			"state {0} | track {1} | score {2} | combo {3} | lowest row {4} | mode {5} | speed {6:F2} | time {7:F1}",
-			game.curGameState, UIManager.instance.mainBGMLabel.text, UIManager.instance.scoreLabel.text, game.ComboNum,
-			boxes.currentTopRow, boxes.curMode, boxes.boxDownSpeed, SoundManager.instance.bgm.time);
+			"state {0} | track {1} | score {2} | combo {3} | lowest row {4} {5} | mode {6} | speed {7:F2} | time {8:F1}"
+			+ " | gauge {9} {10:F2} | notice {11} | inverted {12} | sound {13} | music {14} | volume {15:F2} | pitch {16:F2}",
+			game.curGameState, ui.mainBGMLabel.text, ui.scoreLabel.text, game.ComboNum, boxes.currentTopRow, lanes, boxes.curMode,
+			boxes.boxDownSpeed, sound.bgm.time, gauge, ui.currentComboGauge.fillAmount,
+			ui.comboNoti.activeSelf ? ui.comboNoti.GetComponent<UILabel>().text : "-", ui.invertCurton.activeSelf ? "yes" : "no",
+			sound.isSoundOn() ? "on" : "off", sound.isBGMOn() ? "on" : "off", sound.bgm.volume, sound.bgm.pitch);
 	}
 }

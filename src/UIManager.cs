@@ -374,9 +374,21 @@ public class UIManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A click stops the game's time and pauses the music; the next click resumes both.
+    /// </summary>
     public void OnPause()
     {
-
+        if (Time.timeScale > 0)
+        {
+            Time.timeScale = 0;
+            SoundManager.instance.controlBGM(2);
+        }
+        else
+        {
+            Time.timeScale = 1;
+            SoundManager.instance.controlBGM(3);
+        }
     }
 
     /// <summary>

@@ -1,5 +1,5 @@
-// Stand-in for the NGUI interface kit (not rebuilt): widgets hold their values, tweens jump to
-// their ends without animating.
+// Stand-in for the NGUI interface kit (not rebuilt): widgets hold their values, tweens advance
+// their factor over their duration and call onFinished at the end, without moving anything.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -28,6 +28,9 @@ public class UIButton : MonoBehaviour
 public class UITweener : MonoBehaviour
 {
 	public float tweenFactor;
+	public float duration = 1f;
+	public System.Action onFinished;
+	private bool playing;
 
 	public void ResetToBeginning()
 	{
@@ -36,7 +39,24 @@ public class UITweener : MonoBehaviour
 
 	public void PlayForward()
 	{
-		tweenFactor = 1f;
+		playing = true;
+	}
+
+	protected void Update()
+	{
+		if (!playing)
+		{
+			return;
+		}
+		tweenFactor = System.Math.Min(1f, tweenFactor + Time.deltaTime / duration);
+		if (tweenFactor >= 1f)
+		{
+			playing = false;
+			if (onFinished != null)
+			{
+				onFinished();
+			}
+		}
 	}
 }
 

@@ -232,15 +232,15 @@ namespace UnityEngine
 		public static void RunFrame(float deltaTime)
 		{
 			behaviours.RemoveAll(b => b.destroyed);
-			Time.smoothDeltaTime = deltaTime;
+			Time.smoothDeltaTime = deltaTime * Time.timeScale;
 			ForEachLive(b => !b.awoken, b => { b.awoken = true; b.Send("Awake"); }, false);
 			ForEachLive(b => b.awoken && !b.started, b => { b.started = true; b.Send("Start"); }, true);
 			Time.deltaTime = Time.fixedDeltaTime;
-			for (fixedTime += deltaTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
+			for (fixedTime += deltaTime * Time.timeScale; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
 			{
 				ForEachLive(b => b.started, b => b.Send("FixedUpdate"), true);
 			}
-			Time.deltaTime = deltaTime;
+			Time.deltaTime = deltaTime * Time.timeScale;
 			ForEachLive(b => b.started, b => b.Send("Update"), true);
 			foreach (IEnumerator routine in coroutines.ToArray())
 			{
@@ -338,10 +338,12 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		// The fixed step inside FixedUpdate, the frame's time elsewhere.
+		// The fixed step inside FixedUpdate, the frame's time elsewhere; the frame's time and the
+		// fixed steps are scaled by timeScale, so at 0 nothing moves.
 		public static float deltaTime;
 		public static float smoothDeltaTime;
 		public static float fixedDeltaTime = 0.02f;
+		public static float timeScale = 1f;
 	}
 
 	public static class Screen

@@ -127,7 +127,7 @@ public class JobTests
 		Assert.True(UI.comboLight.activeSelf);
 		Assert.Equal(Color.yellow, UI.comboLight.GetComponent<ParticleSystem>().startColor);
 		Assert.Equal(10.5f, Game.sakura.sakura.emission.rate.constant, 3);
-		UI.OnTweenPositionEnd();
+		scene.Wait(1);
 		Assert.False(UI.comboNoti.activeSelf);
 
 		scene.Tap(Lane(false));
@@ -249,5 +249,25 @@ public class JobTests
 		Assert.Equal("3", UI.scoreLabel.text);
 		Assert.False(scene.Click("retry"));
 		Assert.True(scene.Click("start"));
+	}
+
+	[Fact]
+	public void PauseStopsTimeAndMusicUntilTheNextClick()
+	{
+		Scene scene = Started();
+		scene.Wait(0.5f);
+		float time = Sound.bgm.time;
+		float y = Boxes.currentTopBoxLine.transform.position.y;
+
+		Assert.True(scene.Click("pause"));
+		scene.Wait(1);
+		Assert.Equal(time, Sound.bgm.time);
+		Assert.Equal(y, Boxes.currentTopBoxLine.transform.position.y);
+		Assert.False(Sound.bgm.isPlaying);
+
+		Assert.True(scene.Click("pause"));
+		scene.Wait(1);
+		Assert.True(Sound.bgm.time > time);
+		Assert.True(Boxes.currentTopBoxLine.transform.position.y < y);
 	}
 }
