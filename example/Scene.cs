@@ -244,11 +244,11 @@ public class Scene
 		UIManager ui = UIManager.instance;
 		SoundManager sound = SoundManager.instance;
 		BoxLine line = BoxManager.GetBoxLineInKey(boxes.currentTopRow);
-		string lanes = "";
-		for (int i = 0; i < 4; i++)
+		string lanes = line == null ? "----" : "";
+		for (int i = 0; line != null && i < 4; i++)
 		{
-			Box box = line == null ? null : line.secBoxes[i];
-			lanes += line == null ? "-" : box == null ? "_" : boxes.iceList.Contains(box.gameObject) ? "I" : "#";
+			Box box = line.secBoxes[i];
+			lanes += box == null ? "_" : boxes.iceList.Contains(box.gameObject) ? "I" : "#";
 		}
 		string gauge = ui.currentComboGauge == ui.comboGaugex2 ? "x2" : ui.currentComboGauge == ui.comboGaugex3 ? "x3" : "x4";
 		return string.Format(System.Globalization.CultureInfo.InvariantCulture,

@@ -42,7 +42,7 @@ public class UITweener : MonoBehaviour
 		playing = true;
 	}
 
-	protected void Update()
+	void Update()
 	{
 		if (!playing)
 		{

@@ -195,12 +195,16 @@ namespace UnityEngine
 
 		static readonly Dictionary<(System.Type, string), MethodInfo> messages = new Dictionary<(System.Type, string), MethodInfo>();
 
-		// Message methods are found by name, private or not, as the engine finds them.
+		// Message methods are found by name, private or not and on base classes too, as the engine
+		// finds them.
 		internal void Send(string message)
 		{
 			if (!messages.TryGetValue((GetType(), message), out MethodInfo method))
 			{
-				method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, System.Type.EmptyTypes, null);
+				for (System.Type type = GetType(); method == null && type != null; type = type.BaseType)
+				{
+					method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+				}
 				messages[(GetType(), message)] = method;
 			}
 			if (method != null)
@@ -232,15 +236,16 @@ namespace UnityEngine
 		public static void RunFrame(float deltaTime)
 		{
 			behaviours.RemoveAll(b => b.destroyed);
-			Time.smoothDeltaTime = deltaTime * Time.timeScale;
+			float scaledTime = deltaTime * Time.timeScale;
+			Time.smoothDeltaTime = scaledTime;
 			ForEachLive(b => !b.awoken, b => { b.awoken = true; b.Send("Awake"); }, false);
 			ForEachLive(b => b.awoken && !b.started, b => { b.started = true; b.Send("Start"); }, true);
 			Time.deltaTime = Time.fixedDeltaTime;
-			for (fixedTime += deltaTime * Time.timeScale; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
+			for (fixedTime += scaledTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
 			{
 				ForEachLive(b => b.started, b => b.Send("FixedUpdate"), true);
 			}
-			Time.deltaTime = deltaTime * Time.timeScale;
+			Time.deltaTime = scaledTime;
 			ForEachLive(b => b.started, b => b.Send("Update"), true);
 			foreach (IEnumerator routine in coroutines.ToArray())
 			{
