@@ -39,10 +39,15 @@ public class SoundManager : MonoBehaviour
             bgm.Stop();
         }
         myAudio = GetComponent<AudioSource>();
-        // Subscribed in Awake and never removed, so a destroyed instance stays on the static
+        // Subscribed in Awake and removed in OnDestroy, so a destroyed instance leaves the static
         // event.
         ButtonManager.onSwipeSide += OnSwipe;
 	}
+
+    private void OnDestroy()
+    {
+        ButtonManager.onSwipeSide -= OnSwipe;
+    }
     
     void Start()
     {

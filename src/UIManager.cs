@@ -59,6 +59,10 @@ public class UIManager : MonoBehaviour
         }
         ButtonManager.onSwipeSide += OnSwipe;
     }
+    void OnDestroy()
+    {
+        ButtonManager.onSwipeSide -= OnSwipe;
+    }
     // Use this for initialization
     void Start () {
         comboGaugex2.gameObject.SetActive(false);

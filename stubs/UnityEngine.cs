@@ -26,10 +26,18 @@ namespace UnityEngine
 		public static void Destroy(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component).gameObject;
+			if (go.destroyed)
+			{
+				return;
+			}
 			go.destroyed = true;
 			foreach (Component c in go.components)
 			{
 				c.destroyed = true;
+				if (c is MonoBehaviour b && b.awoken)
+				{
+					b.Send("OnDestroy");
+				}
 			}
 			for (int i = 0; i < go.transform.childCount; i++)
 			{
@@ -224,9 +232,13 @@ namespace UnityEngine
 		internal static List<IEnumerator> coroutines = new List<IEnumerator>();
 		static float fixedTime;
 
-		// Forgets every object, as loading a new scene does.
+		// Destroys every object, as loading a new scene does.
 		public static void Clear()
 		{
+			foreach (MonoBehaviour b in behaviours)
+			{
+				Object.Destroy(b.gameObject);
+			}
 			behaviours.Clear();
 			sources.Clear();
 			coroutines.Clear();

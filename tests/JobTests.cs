@@ -23,6 +23,13 @@ public class JobTests
 		Assert.Equal("Skystrike", UI.mainBGMLabel.text);
 		Assert.Equal(0, Sound.currentBgm);
 		Assert.Equal(0, Game.topScore);
+
+		// A reloaded scene's swipes no longer reach the managers it destroyed.
+		SoundManager destroyed = Sound;
+		scene = Scene.Load(prefs);
+		scene.Swipe(1);
+		Assert.Equal(0, destroyed.currentBgm);
+		Assert.Equal(1, Sound.currentBgm);
 	}
 
 	[Fact]
