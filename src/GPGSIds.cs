@@ -7,9 +7,6 @@ public static class GPGSIds
 	public const string achievement_200_combo = "ACHIEVEMENT_200_COMBO_ID";
 	public const string achievement_1060_score = "ACHIEVEMENT_1060_SCORE_ID";
 	public const string achievement_swish = "ACHIEVEMENT_SWISH_ID";
-	/// <summary>
-	/// SocialManager repeats this leaderboard id as a literal, so the two must be changed together.
-	/// </summary>
 	public const string leaderboard_torrovo__ena = "LEADERBOARD_ENA_ID";
 	public const string achievement_666_score = "ACHIEVEMENT_666_SCORE_ID";
 	public const string achievement_360_score = "ACHIEVEMENT_360_SCORE_ID";

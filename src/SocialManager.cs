@@ -18,21 +18,19 @@ public class SocialManager : MonoBehaviour
     string LB_Momentum;
 
     string swishAchiveKey;
-    bool isNotGetit = false;
+    bool isNotGetSwish = false;
 
     string replayAchiveKey;
     bool isNotGetReplay = false;
 
 	void Awake()
     {
-        // These strings must match the ids in GPGSIds, since ReportScore looks leaderboards up by
-        // them.
-        LB_Skystrike = "LEADERBOARD_SKYSTRIKE_ID";
-        LB_Ena = "LEADERBOARD_ENA_ID";
-        LB_Momentum = "LEADERBOARD_MOMENTUM_ID";
+        LB_Skystrike = GPGSIds.leaderboard_torrovo__skystrike;
+        LB_Ena = GPGSIds.leaderboard_torrovo__ena;
+        LB_Momentum = GPGSIds.leaderboard_torrovo__momentum;
 
-        swishAchiveKey = "ACHIEVEMENT_SWISH_ID";
-        replayAchiveKey = "ACHIEVEMENT_GOD_ID";
+        swishAchiveKey = GPGSIds.achievement_swish;
+        replayAchiveKey = GPGSIds.achievement_god;
         
         // Activate must run before Authenticate so Social calls route to the Play Games platform.
         GooglePlayGames.PlayGamesPlatform.Activate();
@@ -50,7 +48,7 @@ public class SocialManager : MonoBehaviour
                             // the list leaves its flag false.
                             if (a.id == swishAchiveKey)
                             {
-                                isNotGetit = !a.completed;
+                                isNotGetSwish = !a.completed;
                             }
                             else if (a.id == replayAchiveKey)
                             {
@@ -158,7 +156,7 @@ public class SocialManager : MonoBehaviour
     {
         // Skipped once the achievement is known to be complete, so the unlock is not re-sent on
         // every invert.
-        if (isNotGetit)
+        if (isNotGetSwish)
         {
             Social.ReportProgress(GPGSIds.achievement_swish, 100, (bool success) => {
                 
