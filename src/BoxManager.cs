@@ -885,11 +885,11 @@ public class BoxManager : MonoBehaviour
 	// 상자 떨구기(기본형)
 	public void DropBox(float num)
 	{
-		// iceSecNum (0 to 3) picks the lane that gets no regular box. sectionNum (0 to 2) makes
+		// iceSecNum (0 to 3) picks the lane that gets no regular box. iceRoll (0 to 2) makes
 		// that lane an ice block only when it is 1, about one row in three; otherwise the lane
 		// stays empty.
 		int iceSecNum = Random.Range(0, 4);
-		int sectionNum = Random.Range(0, 3);
+		int iceRoll = Random.Range(0, 3);
 
 		BoxLine boxes = new BoxLine(0, 0, 0);
 
@@ -916,7 +916,7 @@ public class BoxManager : MonoBehaviour
 			{
 				if (iceSecNum == i)
 				{
-					if (sectionNum == 1)
+					if (iceRoll == 1)
 					{
 						boxes.iceSec = iceSecNum;
 						boxes.AddingSecTrans(i, IceMake(i, num));
@@ -977,10 +977,10 @@ public class BoxManager : MonoBehaviour
 	{
 		for (int i = 0; i < this.maxNum; ++i)
 		{
-			GameObject bb = Instantiate(boxPrefab);
-			bb.transform.parent = transform;
-			bb.SetActive(false);
-			boxList.Add(bb);
+			GameObject box = Instantiate(boxPrefab);
+			box.transform.parent = transform;
+			box.SetActive(false);
+			boxList.Add(box);
 		}
 	}
 

@@ -290,8 +290,8 @@ public class UIManager : MonoBehaviour
         sprite.color = InvertColor(sprite.color);
         up.color = InvertColor(up.color);
         down.color = InvertColor(down.color);
-        UIButton gotb = pauseButton.GetComponent<UIButton>();
-        gotb.defaultColor = InvertColor(gotb.defaultColor);
+        UIButton pauseBtn = pauseButton.GetComponent<UIButton>();
+        pauseBtn.defaultColor = InvertColor(pauseBtn.defaultColor);
         // Children 0 and 1 of the popup and of the settings panel are skipped; only from index 2
         // on are they treated as buttons.
         for (int i = 2; i < gameOverPopBack.transform.childCount; i++)
@@ -351,7 +351,6 @@ public class UIManager : MonoBehaviour
         color.r = (1.0f - _color.r);
         color.g = (1.0f - _color.g);
         color.b = (1.0f - _color.b);
-        _color = color;
         return color;
     }
 
